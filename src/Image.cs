@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using System;
 using System.Globalization;
 
-namespace WELROTRA.App
+namespace WELROTRA.App.Models
 {
     /// <summary>
     /// Row shape for the mobile service table. JSON names are lower camel case; Version, CreatedAt

@@ -33,7 +33,7 @@ namespace WELROTRA.App.Pages
 		{
 			// Replacing MainPage, rather than pushing onto a stack, leaves no way to navigate back
 			// to this intro page.
-			Application.Current.MainPage = new CameraPage(isFirstStartup: true);
+			Application.Current.MainPage = new CameraPage(userIsSigningUp: true);
 		}
 	}
 }
