@@ -18,7 +18,7 @@ namespace WELROTRA.App
 
         private EasyApiService()
         {
-            _oblavexClient = new HttpClient() { BaseAddress = new Uri("https://cloud.sensomind.com/") };
+            _oblavexClient = new HttpClient() { BaseAddress = new Uri(Constants.ApplicationURL) };
         }
 
         public async Task UploadImageAsync(string imagePath)
