@@ -18,6 +18,11 @@ namespace WELROTRA.App.Pages
             };
 
             GetStartedButton.GestureRecognizers.Add(getStartedTap);
+
+            LogInButton.GestureRecognizers.Add(new TapGestureRecognizer()
+            {
+                Command = new Command(() => LogInButton_Clicked())
+            });
         }
 
         void GetStartedButton_Clicked()
