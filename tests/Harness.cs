@@ -18,7 +18,8 @@ namespace WELROTRA.App.Tests
     {
         public static readonly string Home = Path.Combine(Path.GetTempPath(), "welrotra-tests-" + Guid.NewGuid().ToString("N"));
         public static readonly string Picture = Path.Combine(AppContext.BaseDirectory, "blank.jpg");
-        public static string Uploads => Path.Combine(Home + "-uploads", "YOUR_DATASET_ID");
+        static readonly string UploadRoot = Home + "-uploads";
+        public static string Uploads => Path.Combine(UploadRoot, "YOUR_DATASET_ID");
         static readonly Lazy<string> _backend = new Lazy<string>(StartBackend);
 
         [ModuleInitializer]
@@ -30,7 +31,7 @@ namespace WELROTRA.App.Tests
 
         static string StartBackend()
         {
-            var app = Backend.Program.Create(new[] { "--urls", "http://127.0.0.1:0", "--uploads", Home + "-uploads" });
+            var app = Backend.Program.Create(new[] { "--urls", "http://127.0.0.1:0", "--uploads", UploadRoot });
             app.StartAsync().Wait();
             return app.Urls.First() + "/";
         }

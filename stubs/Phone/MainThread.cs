@@ -33,12 +33,14 @@ namespace Phone
         /// <summary>Called on the main thread, after each piece of work it runs.</summary>
         public Action AfterWork;
         public Action<Exception> Crashed;
+        /// <summary>How many alerts wait for the user's answer.</summary>
+        public Func<int> OpenAlerts;
 
         /// <summary>
         /// Makes the calling thread the main thread while the work runs, and then until the app
         /// is idle again.
         /// </summary>
-        public void Do(Action work, Func<int> openAlerts)
+        public void Do(Action work)
         {
             var previous = Current;
             _thread = Environment.CurrentManagedThreadId;
@@ -47,7 +49,7 @@ namespace Phone
             try
             {
                 work();
-                Settle(openAlerts);
+                Settle();
             }
             finally
             {
@@ -82,20 +84,20 @@ namespace Phone
         /// Runs the queue until the app is idle: nothing queued, and every async operation still
         /// open waits for the user (an open alert) or for time to pass (a running animation).
         /// </summary>
-        void Settle(Func<int> openAlerts)
+        void Settle()
         {
             var deadline = DateTime.UtcNow.AddSeconds(30);
             while (true)
             {
                 while (_queue.TryTake(out var action)) Run(action);
-                var waiting = openAlerts() + ((System.Collections.IList)_tickerTimeouts.GetValue(_ticker)).Count;
+                var waiting = OpenAlerts() + ((System.Collections.IList)_tickerTimeouts.GetValue(_ticker)).Count;
                 if (Volatile.Read(ref _operations) <= waiting || DateTime.UtcNow > deadline) return;
                 if (_queue.TryTake(out var next, 50)) Run(next);
             }
         }
 
         /// <summary>Lets the phone's clock move on, a frame at a time.</summary>
-        public void Pass(TimeSpan time, Func<int> openAlerts)
+        public void Pass(TimeSpan time)
         {
             const int frame = 16;
             for (long end = _now + (long)time.TotalMilliseconds; _now < end;)
@@ -111,7 +113,7 @@ namespace Phone
                         if (timer.Callback()) _timers.Add((_now + (long)timer.Interval.TotalMilliseconds, timer.Interval, timer.Callback));
                     });
                 }
-                Settle(openAlerts);
+                Settle();
             }
         }
 

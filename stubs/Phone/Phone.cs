@@ -39,6 +39,7 @@ namespace Phone
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => _alerts.Add(alert));
 
             _main.AfterWork = UpdateShown;
+            _main.OpenAlerts = () => _alerts.Count;
             _main.Crashed = e => _log.AppendLine($"error: the app threw {e.GetType().Name}: {e.Message}");
             Device.PlatformServices = _main;
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(_main);
@@ -73,10 +74,8 @@ namespace Phone
 
         void OnMainThread(Action action)
         {
-            _main.Do(() => _main.BeginInvokeOnMainThread(action), OpenAlerts);
+            _main.Do(() => _main.BeginInvokeOnMainThread(action));
         }
-
-        int OpenAlerts() => _alerts.Count;
 
         void UpdateShown()
         {
@@ -94,7 +93,6 @@ namespace Phone
                 return;
             _shown?.SendDisappearing();
             _shown = top;
-            top.IsPlatformEnabled = true;
             top.SendAppearing();
         }
 
@@ -108,7 +106,7 @@ namespace Phone
             {
                 if (words[0] == "quit")
                     return string.Empty;
-                _main.Do(() => Command(words[0], rest), OpenAlerts);
+                _main.Do(() => Command(words[0], rest));
             }
             catch (PhoneException e)
             {
@@ -139,7 +137,7 @@ namespace Phone
                 case "wait":
                     if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds) || seconds < 0)
                         throw new PhoneException("wait takes a number of seconds");
-                    _main.Pass(TimeSpan.FromSeconds(seconds), OpenAlerts);
+                    _main.Pass(TimeSpan.FromSeconds(seconds));
                     break;
                 default: throw new PhoneException($"unknown command '{command}'; try tap, type, pick, swipe, back, wait or quit");
             }
