@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Microsoft.AspNetCore.Builder;
 using WELROTRA.App;
 using Xunit;
 
@@ -20,7 +21,8 @@ namespace WELROTRA.App.Tests
         public static readonly string Picture = Path.Combine(AppContext.BaseDirectory, "blank.jpg");
         static readonly string UploadRoot = Home + "-uploads";
         public static string Uploads => Path.Combine(UploadRoot, "YOUR_DATASET_ID");
-        static readonly Lazy<string> _backend = new Lazy<string>(StartBackend);
+        static WebApplication _backend;
+        static string _url = "http://127.0.0.1:0";
 
         [ModuleInitializer]
         internal static void Init()
@@ -29,11 +31,25 @@ namespace WELROTRA.App.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
         }
 
-        static string StartBackend()
+        /// <summary>Starts the Backend, at the same address each time, unless it runs.</summary>
+        public static string Online()
         {
-            var app = Backend.Program.Create(new[] { "--urls", "http://127.0.0.1:0", "--uploads", UploadRoot });
-            app.StartAsync().Wait();
-            return app.Urls.First() + "/";
+            if (_backend == null)
+            {
+                _backend = Backend.Program.Create(new[] { "--urls", _url, "--uploads", UploadRoot });
+                _backend.StartAsync().Wait();
+                _url = _backend.Urls.First();
+            }
+            return _url + "/";
+        }
+
+        /// <summary>Stops the Backend, as if the phone were offline, until Online or the next Start.</summary>
+        public static void Offline()
+        {
+            Online();
+            _backend.StopAsync().Wait();
+            _backend.DisposeAsync().AsTask().Wait();
+            _backend = null;
         }
 
         public static Phone.Phone Start(string email = null, string refused = null, bool camera = true)
@@ -49,7 +65,7 @@ namespace WELROTRA.App.Tests
                 Settings.LastName = "Lee";
                 Settings.Gender = "Female";
             }
-            return new Phone.Phone(_backend.Value);
+            return new Phone.Phone(Online());
         }
 
         /// <summary>Runs the commands in order, each of which must succeed; returns the last screen.</summary>

@@ -137,6 +137,13 @@ namespace WELROTRA.App.Tests
                 "type 1 ann@example.org", "type 2 Ann", "type 3 Lee", "pick 1 Male", "tap SIGN UP");
             var before = Harness.Uploaded();
 
+            Harness.Offline();
+            Assert.Contains("[alert] Error: Your photo could not be uploaded.", phone.Run("tap I AGREE"));
+            var terms = phone.Run("tap OK");
+            Assert.StartsWith("=== Betingelser ===", terms);
+            Assert.DoesNotContain("[busy]", terms);
+            Harness.Online();
+
             var home = phone.Run("tap I AGREE");
 
             Assert.StartsWith("=== Home ===", home);
@@ -170,6 +177,11 @@ namespace WELROTRA.App.Tests
             var home = phone.Run("tap OK");
             Assert.StartsWith("=== Home ===", home);
             Assert.Contains("[image 160 bytes]", home);
+
+            Harness.Offline();
+            phone.Run("tap UPLOAD A NEW SELFIE");
+            Assert.Contains("[alert] Error: Your photo could not be uploaded.", phone.Run("tap CONTINUE"));
+            Assert.StartsWith("=== Home ===", phone.Run("tap OK", "tap OK"));
         }
 
         [Fact]

@@ -55,7 +55,7 @@ namespace WELROTRA.App.Pages
                     else
                     {
                         // Not awaited, so the alert and the return to root run while the upload is
-                        // still in progress, and upload errors are not observed here.
+                        // still in progress; UploadImage reports a failed upload itself.
                         this.UploadImage();
 
                         await DisplayAlert("Syncing", "Your photo will now be uploaded for further analysis. You will receive the results of this shortly.", "OK");
@@ -75,7 +75,15 @@ namespace WELROTRA.App.Pages
 
         private async void UploadImage()
         {
-            await EasyApiService.Instance.UploadImageAsync(this._imagePath);
+            try
+            {
+                await EasyApiService.Instance.UploadImageAsync(this._imagePath);
+            }
+            catch (Exception)
+            {
+                // The page may already be gone from the stack, so the alert is shown on MainPage.
+                await Application.Current.MainPage.DisplayAlert("Error", "Your photo could not be uploaded. Please check your internet connection and try again.", "OK");
+            }
         }
 
         private void TakePictureButton_Clicked()

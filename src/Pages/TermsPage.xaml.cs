@@ -21,7 +21,17 @@ namespace WELROTRA.App.Pages
         async void AgreeButton_Clicked()
         {
             LoadingGrid.IsVisible = true;
-            await EasyApiService.Instance.UploadImageAsync(_imagePath);
+            try
+            {
+                await EasyApiService.Instance.UploadImageAsync(_imagePath);
+            }
+            catch (Exception)
+            {
+                // The user stays on the terms and can tap I AGREE again.
+                LoadingGrid.IsVisible = false;
+                await DisplayAlert("Error", "Your photo could not be uploaded. Please check your internet connection and try again.", "OK");
+                return;
+            }
             // Replacing MainPage drops this page from history, so Back cannot return to terms.
             App.Current.MainPage = new NavigationPage(new HomePage());
         }
