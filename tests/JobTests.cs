@@ -81,9 +81,12 @@ namespace WELROTRA.App.Tests
             var phone = Harness.Start(refused: "Camera");
             phone.Run("tap GET STARTED", "tap TRY IT NOW");
 
-            var screen = phone.Run(Ready);
-            Assert.Contains("[alert] Error: You must grant the application access to your camera.", screen);
-            Assert.Contains("[busy]", screen);
+            Assert.Contains("[alert] Error: You must grant the application access to your camera.", phone.Run(Ready));
+            var tips = phone.Run("tap OK");
+            Assert.Contains("Tip #1", tips);
+            Assert.DoesNotContain("[busy]", tips);
+            System.Environment.SetEnvironmentVariable("REFUSED_PERMISSIONS", null);
+            Assert.Contains("RETRY", phone.Run(Ready));
         }
 
         [Fact]

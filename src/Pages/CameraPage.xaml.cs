@@ -14,8 +14,8 @@ namespace WELROTRA.App.Pages
 	{
         private string _imagePath;
         /// <summary>
-        /// Guards only the first tap of the start button; RETRY calls the capture method directly
-        /// and bypasses this flag.
+        /// Guards the start button against repeat taps while a capture runs; a failed capture clears
+        /// it again. RETRY calls the capture method directly and bypasses this flag.
         /// </summary>
         private bool _takePictureButtonClicked = false;
 
@@ -95,8 +95,6 @@ namespace WELROTRA.App.Pages
 
                 switch (checkStatus)
                 {
-                    // On any failed check the tips and button stay hidden behind the spinner,
-                    // since no branch restores them.
                     case CameraStatus.NoCameraAccess:
                         await DisplayAlert("Error", "You must grant the application access to your camera. Please go into Settings on your device and allow WELROTRA to access camera features.", "OK");
                         break;
@@ -122,8 +120,7 @@ namespace WELROTRA.App.Pages
                             Name = fileName
                         });
 
-                        // A null file means the capture was cancelled; the spinner stays visible
-                        // and no preview or buttons appear.
+                        // A null file means the capture was cancelled; the tips come back below.
                         if (file != null)
                         {
                             this._imagePath = file.Path;
@@ -150,6 +147,16 @@ namespace WELROTRA.App.Pages
                             this.ButtonGrid.IsVisible = true;
                         }
                         break;
+                }
+
+                // Without a preview (no photo was taken yet) the tips and button come back, so the
+                // user can try again.
+                if (!this.PreviewGrid.IsVisible)
+                {
+                    _takePictureButtonClicked = false;
+                    this.MainScrollView.IsVisible = true;
+                    this.TakePictureButtonGrid.IsVisible = true;
+                    this.MainActivityIndicatorGrid.IsVisible = false;
                 }
             });
         }
