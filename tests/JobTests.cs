@@ -160,12 +160,17 @@ namespace WELROTRA.App.Tests
         {
             var phone = Harness.Start(email: "ann@example.org");
             Assert.Contains("Ann Lee\nFemale\n", phone.Screen());
+            var threads = new System.Collections.Generic.List<int>();
+            ((ViewModels.GalleryViewModel)phone.Top.BindingContext).ImageCollection.CollectionChanged +=
+                (sender, e) => threads.Add(System.Environment.CurrentManagedThreadId);
             Settings.SelfieFolder = Path.Combine(Harness.Home, "Selfies");
             Directory.CreateDirectory(Settings.SelfieFolder);
             File.WriteAllBytes(Path.Combine(Settings.SelfieFolder, "1.jpg"), new byte[7]);
 
             Assert.StartsWith("=== Settings ===", phone.Run("tap ⚙"));
             Assert.Contains("[image 7 bytes]", phone.Run("tap BACK TO PROFILE"));
+            Assert.NotEmpty(threads);
+            Assert.All(threads, thread => Assert.Equal(System.Environment.CurrentManagedThreadId, thread));
         }
 
         [Fact]

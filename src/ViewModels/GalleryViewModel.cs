@@ -66,15 +66,15 @@ namespace WELROTRA.App.ViewModels
                 await Task.Run(() =>
                 {
                     // Emptied first so that repeated loads replace the list instead of appending
-                    // to it.
-                    ImageCollection.Clear();
+                    // to it. The bound collection changes only on the main thread, in this order.
+                    Device.BeginInvokeOnMainThread(() => ImageCollection.Clear());
 
                     foreach (var image in DependencyService.Get<ISaveAndLoad>().LoadAllFilesAsByteArrays(Settings.SelfieFolder))
                     {
                         // The factory opens a new stream over the bytes on every read, so the
                         // source can be decoded more than once.
                         var imageSource = ImageSource.FromStream(() => { return (new System.IO.MemoryStream(image)); });
-                        ImageCollection.Add(new GalleryImage(imageSource, image));
+                        Device.BeginInvokeOnMainThread(() => ImageCollection.Add(new GalleryImage(imageSource, image)));
                     }
                 });
             }
