@@ -12,13 +12,13 @@ namespace WELROTRA.App
     /// </summary>
     public class EasyApiService
     {
-        HttpClient _oblavexClient;
+        HttpClient _httpClient;
         static readonly Lazy<EasyApiService> _lazy = new Lazy<EasyApiService>(() => new EasyApiService());
         public static EasyApiService Instance { get { return _lazy.Value; } }
 
         private EasyApiService()
         {
-            _oblavexClient = new HttpClient() { BaseAddress = new Uri(Constants.ApplicationURL) };
+            _httpClient = new HttpClient() { BaseAddress = new Uri(Constants.ApplicationURL) };
         }
 
         public async Task UploadImageAsync(string imagePath)
@@ -36,7 +36,7 @@ namespace WELROTRA.App
 
                 // PostAsync throws only on transport failure. An HTTP error status still completes
                 // this task normally.
-                await _oblavexClient.PostAsync("Data/UploadObservations/YOUR_DATASET_ID?key=YOUR_API_KEY", content);
+                await _httpClient.PostAsync("Data/UploadObservations/YOUR_DATASET_ID?key=YOUR_API_KEY", content);
             }
         } 
     }
