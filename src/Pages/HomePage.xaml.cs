@@ -31,8 +31,8 @@ namespace WELROTRA.App.Pages
             AnalyzeButton.GestureRecognizers.Add(AnalyzeButtonTap);
 
             // SettingsButton
-            var TapGestureRecognizer = new TapGestureRecognizer { Command = new Command(() => SettingsButton_Clicked()) };
-            SettingsLabel.GestureRecognizers.Add(TapGestureRecognizer);
+            var SettingsButtonTap = new TapGestureRecognizer { Command = new Command(() => SettingsButton_Clicked()) };
+            SettingsLabel.GestureRecognizers.Add(SettingsButtonTap);
 
             // The alert appears only when both title and text are non-empty; either one missing
             // shows nothing.
